@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum AnimationEndAct{ 		
+	Nothing,
+	DefaultFrame,
+	StaticTexture,
+	LastFrame,
+	FirstFrame,
+	Destroy, 
+	Disable,
+	DisableResc
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum SynthSoundSource{
+	None,
+	MasterVolume,
+	SFXVolume, 
+	MusicVolume,
+}

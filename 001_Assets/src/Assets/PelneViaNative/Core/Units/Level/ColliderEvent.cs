@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum ColliderTouchMode { None, SphereCast, RayCast }

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class AnimFrame : AnimDef
+{
+	public Texture2D[] Frames;
+
+	[HideInInspector()]
+	public Rect[] FrameRect;
+}
