@@ -1,6 +1,12 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+public enum FingerRiderMode
+{
+	Ultimate,
+	TopSpeed
+}
+
 public class FingerRider : MonoBehaviour
 {
 	static FingerRider _refrence;
@@ -578,7 +584,7 @@ public class FingerRider : MonoBehaviour
 		
 		SoundManager.main.StopMusic(1);
 		
-		FingerRiderMenu.main.MenuPivot[5].gameObject.SetActiveRecursively(false);
+		FingerRiderMenu.main.MenuPivot[(int)MenuPage.Game].gameObject.SetActiveRecursively(false);
 	}
 	
 	public void SegmentRemoved(Segment s)

@@ -3,5 +3,10 @@ using UnityEngine;
 public enum ActionEndAct{
 	Nothing,
 	DisableGameObject,
-	DisableGOResc
+	DisableGOResc,
+	Stay = Nothing,
+	None = Nothing,
+	Hide = DisableGameObject,
+	Disable = DisableGameObject,
+	Inactive = DisableGOResc
 }

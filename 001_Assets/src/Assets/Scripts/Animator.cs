@@ -12,5 +12,12 @@ public enum EaseMode{
 	Linear,
 	CubicIn,
 	CubicOut,
-	CubicInOut
+	CubicInOut,
+	BounceOut,
+	linear = Linear,
+	easeIn = CubicIn,
+	EaseIn = CubicIn,
+	easeOut = CubicOut,
+	EaseOut = CubicOut,
+	Ease = CubicInOut
 }

@@ -76,6 +76,14 @@ public struct ActionSetting {
 		PingPong = pp;		
 	}
 
+	public ActionSetting(float dur) : this(dur, 1, false, EaseMode.Linear, ActionEndAct.Nothing)
+	{ //once, linear
+	}
+
+	public ActionSetting(float dur, int pc, bool pp, EaseMode em) : this(dur, pc, pp, em, ActionEndAct.Nothing)
+	{
+	}
+
 	public static ActionSetting ComeIn(float dur)
 	{ //кубічне згорткування
 		return new ActionSetting(dur,1,false,EaseMode.CubicOut,ActionEndAct.Nothing);
@@ -133,6 +141,16 @@ public struct ActionSetting {
 
 		case EaseMode.CubicOut: //кубический выход
 			return (flow - 1)*(flow - 1)*(flow - 1) +1;
+
+		case EaseMode.BounceOut: //bounce out
+			if(flow < 1/2.75f)
+				return 7.5625f*flow*flow;
+			else if(flow < 2/2.75f)
+				return 7.5625f*(flow - 1.5f/2.75f)*(flow - 1.5f/2.75f) + 0.75f;
+			else if(flow < 2.5f/2.75f)
+				return 7.5625f*(flow - 2.25f/2.75f)*(flow - 2.25f/2.75f) + 0.9375f;
+			else
+				return 7.5625f*(flow - 2.625f/2.75f)*(flow - 2.625f/2.75f) + 0.984375f;
 
 		default: //линейное добавление		
 			return flow;

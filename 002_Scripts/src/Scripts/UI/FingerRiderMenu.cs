@@ -17,6 +17,45 @@ public enum MenuPage
 }
 
 /// <summary>
+/// EventID of every button that handleUIEvent answers
+/// </summary>
+public enum UIEventIDs
+{
+	MM_Settings = 1,
+	MM_Rate,
+	MM_Like,
+	MM_MoreGames,
+	MM_TopRiders,
+	MM_Play,
+	PM_Ultimate,
+	PM_TopSpeed,
+	PM_Back,
+	PM_Galvelio,
+	PM_Tutorial,
+	PM_More,
+	PM_ADDressUp,
+	S_Back,
+	TR_Services,
+	TR_Leaderboards,
+	TR_Share,
+	TR_Back,
+	TUT_Back,
+	TUT_PlayTutorials,
+	G_Resume,
+	G_Replay,
+	G_Exit,
+	G_Glass
+}
+
+/// <summary>
+/// SoundManager music channels: the menus' ambient music; the ride's music is channel 1
+/// </summary>
+public static class SoundChannels
+{
+	public const int AMBIENT = 0;
+}
+
+/// <summary>
 /// This class handles everything about FingerRider's main menu
 /// </summary>
 public class FingerRiderMenu : MonoBehaviour
