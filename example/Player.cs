@@ -31,6 +31,7 @@ public class Player
 		switch (a[0])
 		{
 		case "tap":
+			if (down) Press(false);
 			finger_at = Control(a[1]).transform.position;
 			Press(true);
 			Press(false);
@@ -105,7 +106,8 @@ public class Player
 	UIEvent Control(string name)
 	{
 		UIEventIDs id;
-		var all = Scene.All.OfType<UIEvent>().Where(b => Enum.TryParse(name, out id) ? b.EventID == (int)id : b.gameObject.name == name);
+		var all = Scene.All.Select(c => c.GetComponent<UIEvent>()).Distinct()
+			.Where(b => b != null && (Enum.TryParse(name, out id) ? b.EventID == (int)id : b.gameObject.name == name));
 		return all.FirstOrDefault(b => b.gameObject.active) ?? all.First();
 	}
 

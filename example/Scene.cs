@@ -200,6 +200,7 @@ public class Scene
 		Wind.MainDirection = new Vector3(0, 1, 0);
 		Wind.DeltaDirection = new Vector3(0.5f, 0.2f, 0);
 		Wind.StartSize = new Vector2(40, 40);
+		Wind.DisappearColor = new Color(1, 1, 1, 0);
 		Wind.AppearPosition = Obj("AppearPosition", main, 0, -400).transform;
 		var circle = Add<WindedCircle>("Circle", null);
 		circle.SpriteObj = circle.gameObject.AddComponent<NSprite>();
@@ -215,6 +216,7 @@ public class Scene
 		Collider(custom.gameObject, 200, 60, false);
 		All.Add(custom);
 		var selection = Framed("Selection", settings, 2).gameObject.AddComponent<TapSelection>();
+		selection.transform.localPosition = new Vector3(0, 100, 0);
 		selection.SelectedIndex = 1;
 		selection.EventID = 201;
 		Collider(selection.gameObject, 200, 60, false);

@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -31,6 +33,21 @@ public class Game
 	{
 		for (int i = 0; i < n; i++) Player.Frame();
 		return this;
+	}
+
+	// runs frames until the condition holds, at most for the seconds given
+	public Game Until(Func<bool> condition, float seconds)
+	{
+		for (int i = 0; i < seconds * 60 && !condition(); i++) Player.Frame();
+		Assert.True(condition());
+		return this;
+	}
+
+	// "X Y" of a component's world position, for touch and move
+	public static string At(Component c, float dx = 0, float dy = 0)
+	{
+		var p = c.transform.position;
+		return string.Format(CultureInfo.InvariantCulture, "{0} {1}", p.x + dx, p.y + dy);
 	}
 
 	// from the loading page to the game page, riding once the lamps have counted
