@@ -19,8 +19,8 @@ public class Scene
 	public OfflineTimerAd OfflineAd;
 	public CircleWind Wind;
 	public FPS Fps;
-	public CSprite Clip;
-	public ASprite Frames;
+	public CSprite Clipped;
+	public ASprite Animated;
 
 	// every component built here, found by type or object name by the commands
 	public List<Component> All = new List<Component>();
@@ -225,13 +225,13 @@ public class Scene
 		timed.EventID = 202;
 		timed.TimerDelay = 0.5f;
 		Collider(timed.gameObject, 200, 60, false);
-		Frames = Add<ASprite>("ASprite", settings, -150, -150);
-		Frames.Animations = new[] { new AnimFrame { FPS = 8, Frames = new Texture2D[4], FrameRect = Rects(4), PingPong = true } };
-		Frames.PlayOnStart = true;
-		Clip = Add<CSprite>("CSprite", settings, 150, -150);
-		Clip.TextureSize = new Vector2(64, 64);
-		Clip.Clips = new[] { new AnimClip { FPS = 8, Frames = 4, Rows = 2, Columns = 2, CellWidth = 32, CellHeight = 32, PlayCount = 2, EndAction = AnimationEndAct.LastFrame } };
-		Clip.PlayOnStart = true;
+		Animated = Add<ASprite>("ASprite", settings, -150, -150);
+		Animated.Animations = new[] { new AnimFrame { FPS = 8, Frames = new Texture2D[4], FrameRect = Rects(4), PingPong = true } };
+		Animated.PlayOnStart = true;
+		Clipped = Add<CSprite>("CSprite", settings, 150, -150);
+		Clipped.TextureSize = new Vector2(64, 64);
+		Clipped.Clips = new[] { new AnimClip { FPS = 8, Frames = 4, Rows = 2, Columns = 2, CellWidth = 32, CellHeight = 32, PlayCount = 2, EndAction = AnimationEndAct.LastFrame } };
+		Clipped.PlayOnStart = true;
 	}
 
 	public Transform Page(MenuPage page)

@@ -445,8 +445,8 @@ public class JobTests
 		Assert.Equal(new Vector2(96, 64), lamp.Size);
 
 		g.Run("wait 1.4", "tap MM_Settings", "wait 0.1");
-		var frames = g.Scene.Frames;
-		var clip = g.Scene.Clip;
+		var frames = g.Scene.Animated;
+		var clip = g.Scene.Clipped;
 		Assert.True(clip.isAnimPlaying());
 		var seen = new List<int>();
 		for (int i = 0; i < 60; i++, g.Frames(1))

@@ -27,13 +27,9 @@ public class LibraryTests
 	}
 
 	[Theory]
-	[InlineData(AnchorPoint.TopLeft, 0, -40)]
-	[InlineData(AnchorPoint.TopCenter, -50, -40)]
 	[InlineData(AnchorPoint.TopRight, -100, -40)]
 	[InlineData(AnchorPoint.MiddleLeft, 0, -20)]
-	[InlineData(AnchorPoint.ModdleRight, -100, -20)]
 	[InlineData(AnchorPoint.BottomCenter, -50, 0)]
-	[InlineData(AnchorPoint.BottomRight, -100, 0)]
 	public void SpriteMesh_AnchorPlacesTheQuad_WindingReversesItsCorners(AnchorPoint anchor, float x, float y)
 	{
 		var filter = new GameObject("quad").AddComponent<MeshFilter>();

@@ -111,7 +111,7 @@ namespace UnityEngine
 		}
 
 		// calls a message method found by name on the class or its bases, private ones included
-		public static object Send(Component c, string message, params object[] args)
+		internal static object Send(Component c, string message, params object[] args)
 		{
 			var key = (c.GetType(), message + args.Length);
 			MethodInfo m;

@@ -63,7 +63,7 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		[NonSerialized] Material _material;
-		public Material material { get { return _material ?? (_material = new Material()); } set { _material = value; } }
+		public Material material { get { return _material ?? (_material = new Material()); } }
 	}
 	public class MeshRenderer : Renderer { }
 
