@@ -124,19 +124,25 @@ public class LibraryTests
 	}
 
 	[Fact]
-	public void Animators_StopAllCancelsAWaitingAction()
+	public void Animators_StopCancelsAWaitingAction()
 	{
 		var g = new Game().Frames(1);
 		var sprite = new GameObject("sprite").AddComponent<NSprite>();
 		var mover = new GameObject("mover").AddComponent<GOAnimator>();
 		sprite.animator.FadeTo(0, 0.2f, new ActionSetting(0.2f));
+		sprite.animator.RotateZTo(90, 0.2f, new ActionSetting(0.2f));
 		mover.RotateZTo(90, 0.2f, new ActionSetting(0.2f));
 		g.Run("wait 0.1");
-		sprite.animator.StopAll();
-		mover.StopAll();
+		sprite.animator.StopRotate();
+		mover.StopRotate();
 		g.Run("wait 0.5");
-		Assert.Equal(1, sprite.VertexColor.a);
+		Assert.Equal(0, sprite.VertexColor.a);
+		Assert.Equal(0, sprite.transform.localRotation.eulerAngles.z);
 		Assert.Equal(0, mover.transform.localRotation.eulerAngles.z);
+		sprite.animator.FadeTo(1, 0.2f, new ActionSetting(0.2f));
+		sprite.animator.StopAll();
+		g.Run("wait 0.5");
+		Assert.Equal(0, sprite.VertexColor.a);
 	}
 
 	[Fact]

@@ -251,7 +251,7 @@ public class Animator : MonoBehaviour {
 	public void StopRotate()
 	{ //останавливаем RotateTo
 		Rotate.playing = false;		                
-        StopCoroutine("_RotateTo");
+        StopCoroutine("_RotateZTo");
 	}	
 	public void StopAll()
 	{

@@ -122,7 +122,7 @@ public class GOAnimator : MonoBehaviour
 	public void StopRotate()
 	{
 		Rotate.playing = false;
-		StopCoroutine("_RotateTo");
+		StopCoroutine("_RotateZTo");
 	}
 	public void StopAll()
 	{
