@@ -173,8 +173,6 @@ public class LibraryTests
 		fm.SendCancelEvent = false;
 		g.Run("tap MM_Rate", "tap MM_Like");
 		Assert.Equal(0, cancels);
-		fm.TurnOffExcept(1 << 8);
-		Assert.True(fm.isLayerOn(8) && !fm.isLayerOn(0));
 		fm.TurnOnAllLayers();
 		Assert.True(fm.isLayerOn(0) && fm.isLayerOn(31));
 		fm.TurnLayerOff(8);

@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static List<string> URLs = new List<string>();
 
 		internal static bool running;
-		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static List<Collider> colliders = new List<Collider>();
 		static HashSet<(Collider, Collider)> overlaps = new HashSet<(Collider, Collider)>();
@@ -141,7 +140,6 @@ namespace UnityEngine
 			if (go.transform._parent != null) go.transform._parent.children.Remove(go.transform);
 			foreach (var c in go.components) c.destroyed = true;
 			go.destroyed = true;
-			objects.Remove(go);
 		}
 
 		// copies the object with its children and components, pointing references into the original at the copy

@@ -30,7 +30,6 @@ namespace UnityEngine
 		public GameObject(string name)
 		{
 			this.name = name;
-			Host.objects.Add(this);
 			Host.Add(this, typeof(Transform));
 		}
 
