@@ -97,7 +97,7 @@ public class Scene
 		Fill(Menu);
 
 		BuildRide(game);
-		BuildPages(main, play, game);
+		BuildPages(main, play);
 
 		foreach (var page in new[] { MenuPage.MainMenu, MenuPage.PlayMenu, MenuPage.TopRiders, MenuPage.Settings, MenuPage.Tutorials })
 			Page(page).gameObject.SetActiveRecursively(false);
@@ -169,7 +169,7 @@ public class Scene
 		Fill(Add<Attention>("Attention", game)).AttentionSpr.gameObject.active = false;
 	}
 
-	void BuildPages(Transform main, Transform play, Transform game)
+	void BuildPages(Transform main, Transform play)
 	{
 		Fill(Add<EndGameResult>("EndGameResult", Page(MenuPage.EndGame)));
 		var top = Fill(Add<TopRiders>("TopRiders", Page(MenuPage.TopRiders)));
