@@ -145,6 +145,15 @@ public class JobTests
 		Assert.Equal(int.Parse(rider.TopSpeedTxt.text), g.Scene.Menu.TopSpeed);
 		Assert.Equal(end.AvSpeedNumTxt.text, g.Scene.Menu.AvSpeed + " KM/H");
 		Assert.True(g.Scene.Menu.CoinCount > 0);
+
+		//the score grows with the ride's time and speed, whatever the frame rate
+		var scores = new[] { 1 / 60f, 1 / 30f }.Select(step =>
+		{
+			var ride = new Game();
+			Host.Step = step;
+			return int.Parse(ride.Ride().Run("follow 5").Scene.Rider.ScoreTxt.text);
+		}).ToArray();
+		Assert.InRange(scores[1], scores[0] * 0.9, scores[0] * 1.1);
 	}
 
 	[Fact]
@@ -301,7 +310,7 @@ public class JobTests
 		g.Run("wait 1.05");
 		Assert.Equal(new Vector3(0, 100, 0), p.BodySpr.transform.localPosition);
 		Assert.Equal(new Vector3(0, 80, -30), p.ScoreAnim.transform.localPosition);
-		g.Run("wait 2.05");
+		g.Run("wait 3.05");
 		Assert.Equal(-600, p.BodySpr.transform.localPosition.x);
 		Assert.Equal(600, p.ScoreAnim.transform.localPosition.x);
 

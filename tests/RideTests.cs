@@ -41,6 +41,7 @@ public class RideTests
 	{
 		var g = new Game();
 		g.Scene.Rider.MaxSpeed = 400;
+		g.Scene.Rider.Brake = 100;
 		g.Ride(mode).Run("follow 20");
 		Assert.Equal(capped, g.Scene.Rider.SpeedTxt.text == "100");
 		g.Run("release", "wait 25");

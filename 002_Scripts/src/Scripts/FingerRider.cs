@@ -280,7 +280,7 @@ public class FingerRider : MonoBehaviour
 					OnlineFingerBody.animator.FadeTo(0, new ActionSetting(0.5f, 1, false, EaseMode.linear, ActionEndAct.Disable));
 				}
 				
-				score_float += getIntSpeed(speed) * rideDeltaTime * Time.deltaTime * 2;
+				score_float += getIntSpeed(speed) * rideDeltaTime * 2;
 				
 				if (RideMode == FingerRiderMode.Ultimate) updateScore();
 			
@@ -318,7 +318,7 @@ public class FingerRider : MonoBehaviour
 					UltimateTemp.main.StartFlashing();
 				}
 							
-				Speed = Mathf.Clamp(Speed - rideDeltaTime * Brake, ForceOffline ? 0 : MinSpeed, MaxSpeed);
+				Speed = Mathf.Clamp(Speed - rideDeltaTime * Brake, ForceOffline ? 0 : MinSpeed, (RideMode == FingerRiderMode.Ultimate ? MaxSpeed : 1000000000));
 				
 				if (Speed < OnlineFingerFadeSpeed && !onlinefinger_visible)
 				{

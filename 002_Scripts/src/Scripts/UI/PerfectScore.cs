@@ -30,7 +30,7 @@ public class PerfectScore : MonoBehaviour
 
 	IEnumerator waitAndCloseWindow()
 	{
-		yield return new WaitForSeconds(WindowShowTime);
+		yield return new WaitForSeconds(WindowOpenTime);
 		Hide();
 	}
 
