@@ -257,10 +257,15 @@ public class JobTests
 			g.Run("wait 5");
 			names.Add(ad.NameText.text);
 		}
-		Assert.Equal(new[] { "Dress Up", "Sea Wave", "Finger Jump", "Dress Up" }, names);
+		Assert.Equal(new[] { "Finger Jump", "Dress Up", "Sea Wave", "Finger Jump" }, names);
 		Assert.Equal(1, ad.FrontSprite.VertexColor.a);
 		Assert.Equal(0, ad.BackSprite.VertexColor.a);
-		Assert.Equal(1, ad.FrontSprite.CurrentFrame);
+		Assert.Equal(0, ad.FrontSprite.CurrentFrame);
+
+		var tap = ad.GetComponent<TapButton>();
+		UnityEngine.Object.Destroy(ad.gameObject);
+		GameManager.RecieveUIEvent(tap, UIEventEvent.ButtonTapped);
+		Assert.Empty(Host.URLs);
 	}
 
 	[Fact]
@@ -277,6 +282,9 @@ public class JobTests
 		g.Run("wait 1.5", "tap MM_Play", "wait 1.2", "call OnlineGamePrefab LoadGameImage", "wait 0.1");
 		Assert.Same(g.Scene.OnlineGame.LoadingImageAtlas, g.Scene.OnlineGame.GameImage.renderer.material.mainTexture);
 		Assert.False(g.Scene.OnlineGame.GameImage.UseManualCoord);
+		g.Scene.OnlineGame.GameImageURL = item.GameImageURL;
+		g.Run("call OnlineGamePrefab LoadGameImage", "wait 0.1");
+		Assert.True(g.Scene.OnlineGame.GameImage.UseManualCoord);
 	}
 
 	[Fact]
@@ -357,7 +365,7 @@ public class JobTests
 		g.Run("call SoundManager MasterVolume 0.5", "call SoundManager SFXVolume 0.25", "call SoundManager MusicVolume 0.75");
 		Assert.Equal(0.5f, AudioListener.volume);
 		Assert.Equal(0.75f, musics[0].volume);
-		g.Run("call SoundManager Mute true", "call GameManager SaveInternalSettings");
+		g.Run("call SoundManager Mute true", "call SoundManager MasterVolume 0.5", "call GameManager SaveInternalSettings");
 		Assert.Equal(0, AudioListener.volume);
 
 		s = new Game(g.Prefs).Frames(1).Scene.Sound;
@@ -384,6 +392,13 @@ public class JobTests
 		Assert.False(m.isGamePaused());
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(new[] { "pause", "resume" }, events);
+
+		//a pause already in force outlasts the focus loss, and its time scale is kept
+		m.SetPause(true);
+		g.Run("pause", "resume");
+		Assert.True(m.isGamePaused());
+		m.SetPause(false);
+		Assert.Equal(1, Time.timeScale);
 	}
 
 	[Fact]
@@ -420,6 +435,9 @@ public class JobTests
 		g.Run("tap Selection");
 		Assert.Contains("touched", events);
 		Assert.DoesNotContain(events, e => char.IsUpper(e[0]));
+		fm.TurnOffExcept(Scene.PathLayer);
+		Assert.True(fm.isLayerOn(Scene.PathLayer));
+		Assert.False(fm.isLayerOn(Scene.FingerLayer));
 	}
 
 	[Fact]
@@ -459,11 +477,17 @@ public class JobTests
 		Assert.True(clip.isAnimPlaying());
 		var seen = new List<int>();
 		for (int i = 0; i < 60; i++, g.Frames(1))
-			if (seen.Count == 0 || seen.Last() != (int)(frames.ManualCoord.x * 4)) seen.Add((int)(frames.ManualCoord.x * 4));
+		{
+			Assert.Equal((int)(frames.ManualCoord.x * 4), frames.CurrentFrame);
+			if (seen.Count == 0 || seen.Last() != frames.CurrentFrame) seen.Add(frames.CurrentFrame);
+		}
 		Assert.Contains("1,2,3,2,1,0,1", string.Join(",", seen));
 		Assert.False(clip.isAnimPlaying());
 		Assert.Equal(new Rect(0.5f, 0, 0.5f, 0.5f), clip.ManualCoord);
 		Assert.True(frames.isAnimPlaying());
+		clip.Clips = new[] { clip.Clips[0], new AnimClip { FPS = 8, Frames = 3, Rows = 2, Columns = 2, CellWidth = 32, CellHeight = 32, DefaultFrame = 2 } };
+		clip.PlayAnim(1);
+		Assert.Equal(new Rect(0, 0, 0.5f, 0.5f), clip.ManualCoord);
 	}
 
 	[Fact]

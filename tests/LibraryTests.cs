@@ -132,13 +132,16 @@ public class LibraryTests
 		sprite.animator.FadeTo(0, 0.2f, new ActionSetting(0.2f));
 		sprite.animator.RotateZTo(90, 0.2f, new ActionSetting(0.2f));
 		mover.RotateZTo(90, 0.2f, new ActionSetting(0.2f));
+		mover.MoveTo(new Vector3(10, 0, 0), 0.2f, new ActionSetting(0.2f));
 		g.Run("wait 0.1");
 		sprite.animator.StopRotate();
 		mover.StopRotate();
+		mover.StopMove();
 		g.Run("wait 0.5");
 		Assert.Equal(0, sprite.VertexColor.a);
 		Assert.Equal(0, sprite.transform.localRotation.eulerAngles.z);
 		Assert.Equal(0, mover.transform.localRotation.eulerAngles.z);
+		Assert.Equal(0, mover.transform.localPosition.x);
 		sprite.animator.FadeTo(1, 0.2f, new ActionSetting(0.2f));
 		sprite.animator.StopAll();
 		g.Run("wait 0.5");

@@ -132,14 +132,22 @@ namespace UnityEngine
 			if (go == null)
 			{
 				var c = (Component)o;
-				c.destroyed = true;
+				Destroyed(c);
 				c.go.components.Remove(c);
 				return;
 			}
 			foreach (var t in go.transform.children.ToArray()) Destroy(t.gameObject);
 			if (go.transform._parent != null) go.transform._parent.children.Remove(go.transform);
-			foreach (var c in go.components) c.destroyed = true;
+			foreach (var c in go.components) Destroyed(c);
 			go.destroyed = true;
+		}
+
+		// OnDestroy goes to a behaviour that has had its Awake, as in Unity
+		static void Destroyed(Component c)
+		{
+			var mb = c as MonoBehaviour;
+			if (mb != null && mb.awoken && !mb.destroyed) Send(mb, "OnDestroy");
+			c.destroyed = true;
 		}
 
 		// copies the object with its children and components, pointing references into the original at the copy

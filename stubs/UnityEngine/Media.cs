@@ -100,11 +100,15 @@ namespace UnityEngine
 		public void ClearParticles() { particleCount = 0; }
 	}
 
-	// reads a local file or file:// URL (no network here); a PNG becomes a Texture2D of its size
+	// reads a local file or file:// URL (no network here); a PNG becomes a Texture2D of its size. As in Unity, a failed
+	// load sets error, and texture is then a small placeholder image (Unity's 8x8 question mark)
 	public class WWW
 	{
 		public string url, error;
 		byte[] data;
+
+		// as a query's value: '+' for a space, %XX for what is reserved
+		public static string EscapeURL(string s) { return System.Net.WebUtility.UrlEncode(s); }
 
 		public WWW(string url)
 		{
@@ -118,7 +122,7 @@ namespace UnityEngine
 			get
 			{
 				if (data == null || data.Length < 24 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G')
-					throw new UnityException("WWW: no image at " + url + (error != null ? ": " + error : ""));
+					return new Texture2D(8, 8);
 				Func<int, int> be = i => data[i] << 24 | data[i + 1] << 16 | data[i + 2] << 8 | data[i + 3];
 				return new Texture2D(be(16), be(20));
 			}

@@ -119,11 +119,12 @@ namespace UnityEngine
 			return c;
 		}
 
-		// stops the coroutines of the iterator method of that name
-		public void StopCoroutine(string methodName)
+		// stops the coroutine that was started from this very iterator
+		public void StopCoroutine(IEnumerator routine)
 		{
+			if (routine == null) throw new NullReferenceException("routine is null");
 			foreach (var c in routines)
-				if (c.routine.GetType().Name.StartsWith("<" + methodName + ">")) c.stopped = true;
+				if (c.routine == routine) c.stopped = true;
 			routines.RemoveAll(c => c.stopped);
 		}
 

@@ -32,6 +32,9 @@ public class Animator : MonoBehaviour {
 	ActionSetting Scale;
 	ActionSetting VertexColor;
 
+	//the waits of the delayed actions, for their stop methods
+	IEnumerator fade_wait, move_wait, rotate_wait, scale_wait, vertexcolor_wait;
+
 	float flow_synch;
 	
 	void Awake()
@@ -231,27 +234,27 @@ public class Animator : MonoBehaviour {
 	public void StopColoring()
 	{ //останавливаем ColorTo
 		VertexColor.playing = false;		                
-        StopCoroutine("_VertexColorTo");
+        if(vertexcolor_wait != null) StopCoroutine(vertexcolor_wait);
 	}
 	public void StopFade()
 	{ //останавливаем FadeTo
 		Fade.playing = false;		                
-        StopCoroutine("_FadeTo");
+        if(fade_wait != null) StopCoroutine(fade_wait);
 	}
 	public void StopMove()
 	{ //останавливаем MoveTo
 		Move.playing = false;		                
-        StopCoroutine("_MoveTo");
+        if(move_wait != null) StopCoroutine(move_wait);
 	}
 	public void StopScale()
 	{ //останавливаем ScaleTo
 		Scale.playing = false;		                
-        StopCoroutine("_ScaleTo");
+        if(scale_wait != null) StopCoroutine(scale_wait);
 	}
 	public void StopRotate()
 	{ //останавливаем RotateTo
 		Rotate.playing = false;		                
-        StopCoroutine("_RotateZTo");
+        if(rotate_wait != null) StopCoroutine(rotate_wait);
 	}	
 	public void StopAll()
 	{
@@ -272,7 +275,7 @@ public class Animator : MonoBehaviour {
 	public void FadeTo(float alpha, float wait, ActionSetting setting)	
 	{		
 		Fade = setting;
-		StartCoroutine(_FadeTo(alpha, wait));
+		StartCoroutine(fade_wait = _FadeTo(alpha, wait));
 	} //with wait
 
 	public void FadeTo(float alpha, ActionSetting setting)	
@@ -301,7 +304,7 @@ public class Animator : MonoBehaviour {
 	public void RotateZTo(float z, float wait, ActionSetting setting)
 	{		
 		Rotate = setting;
-        StartCoroutine(_RotateZTo(z, wait));
+        StartCoroutine(rotate_wait = _RotateZTo(z, wait));
     } //with wait
 
 	public void RotateZTo(float z, ActionSetting setting)
@@ -328,7 +331,7 @@ public class Animator : MonoBehaviour {
 	public void MoveTo(Vector3 pos, float wait, ActionSetting setting)
 	{
         Move = setting;
-        StartCoroutine(_MoveTo(pos,wait));
+        StartCoroutine(move_wait = _MoveTo(pos,wait));
     }//with wait
 
 	public void MoveTo(Vector3 pos, ActionSetting setting)
@@ -358,7 +361,7 @@ public class Animator : MonoBehaviour {
 	public void ScaleTo(Vector2 size,float wait,ActionSetting setting)	
 	{					
         Scale = setting;
-		StartCoroutine(_ScaleTo(size,wait));
+		StartCoroutine(scale_wait = _ScaleTo(size,wait));
 	} //ScaleTo
 
 	public void ScaleTo(Vector2 size,ActionSetting setting)	
@@ -386,7 +389,7 @@ public class Animator : MonoBehaviour {
 	public void VertexColorTo(Color c, float wait, ActionSetting setting) //с ожиданием
 	{		
 		VertexColor = setting;
-        StartCoroutine(_VertexColorTo(c,wait));
+        StartCoroutine(vertexcolor_wait = _VertexColorTo(c,wait));
     } //с ожиданием
 
 	public void VertexColorTo(Color c, ActionSetting setting)

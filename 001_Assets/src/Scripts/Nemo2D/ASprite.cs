@@ -76,6 +76,7 @@ public class ASprite : AnimBase
 
 	protected override void SetFrame(int index)
 	{
+		_current_frame = index;
 		if(!_frame.DoCoord1)		
 			ManualCoord  = _frame.FrameRect[index];		
         else        

@@ -29,7 +29,7 @@ public class CSprite : AnimBase
 		int runner = 0;
 		for(int r = _clip.Rows-1; r >= 0; r--)
 		{			
-			for(int c = 0; c < _clip.Columns; c++)
+			for(int c = 0; c < _clip.Columns && runner < _clip.Frames; c++)
 			{										
                 _frames[runner].x = (_clip.x + c*_clip.CellWidth) / TextureSize.x;
                 _frames[runner].y = (_clip.y + r * _clip.CellHeight) / TextureSize.y;
@@ -100,6 +100,7 @@ public class CSprite : AnimBase
 
 	protected override void SetFrame(int index)
 	{
+		_current_frame = index;
 		if(!_clip.DoCoord1)		
 			ManualCoord  = _frames[index];		
         else        

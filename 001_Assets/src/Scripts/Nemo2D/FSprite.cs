@@ -1,6 +1,5 @@
 using UnityEngine;
 
-[AddComponentMenu("Nemo 2D/Framed NSprite")]
 public class FClassDef
 {
 	int CurrentFrame = 0;
@@ -20,6 +19,7 @@ public class FClassDef
 	} //******************
 } //***************
 
+[AddComponentMenu("Nemo 2D/Framed NSprite")]
 public class FSprite : NSprite
 {
 	public Texture2D[] Frames;

@@ -40,6 +40,7 @@ public class OnlineGamePrefab : MonoBehaviour {
 		yield return bnr;
 			
 		try {
+			if (bnr.error != null) throw new UnityException(bnr.error);
 			_banner = bnr.texture;
 			GameImage.ManualCoord = new Rect (0, 0, 1, 1);
 			GameImage.UseManualCoord = true;

@@ -16,6 +16,7 @@ public class GOAnimator : MonoBehaviour
 	Quaternion start_z;
 	
 	ActionSetting Move, Rotate;		
+	IEnumerator move_wait, rotate_wait;
 
 	//private methods
 	void Awake()
@@ -117,12 +118,12 @@ public class GOAnimator : MonoBehaviour
 	public void StopMove()
 	{
 		Move.playing = false;
-		StopCoroutine("_MoveTo");
+		if(move_wait != null) StopCoroutine(move_wait);
 	}
 	public void StopRotate()
 	{
 		Rotate.playing = false;
-		StopCoroutine("_RotateZTo");
+		if(rotate_wait != null) StopCoroutine(rotate_wait);
 	}
 	public void StopAll()
 	{
@@ -139,7 +140,7 @@ public class GOAnimator : MonoBehaviour
 	}
 	public void RotateZTo(float z, float wait, ActionSetting setting)
 	{
-		Rotate = setting; StartCoroutine(_RotateZTo(z, wait));
+		Rotate = setting; StartCoroutine(rotate_wait = _RotateZTo(z, wait));
 	}
 	public void RotateZTo(float z, ActionSetting setting)
 	{
@@ -159,7 +160,7 @@ public class GOAnimator : MonoBehaviour
 	}
 	public void MoveTo(Vector3 pos, float wait, ActionSetting setting)
 	{
-		Move = setting; StartCoroutine(_MoveTo(pos, wait));
+		Move = setting; StartCoroutine(move_wait = _MoveTo(pos, wait));
 	}
 	public void MoveTo(Vector3 pos, ActionSetting setting)
 	{

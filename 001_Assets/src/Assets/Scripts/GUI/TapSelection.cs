@@ -33,7 +33,7 @@ public class TapSelection : UIEvent {
 	void Awake ()
 	{
 		//find comps
-		if(Target == null && DoRecting) Target =  (FSprite)GetComponent(typeof(FSprite));
+		if(Target == null && (DoRecting || DoColoring)) Target =  (FSprite)GetComponent(typeof(FSprite));
 		if(Target == null) {DoRecting = DoColoring = false;}
 		
 		//set state

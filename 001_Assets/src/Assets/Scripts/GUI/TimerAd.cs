@@ -37,15 +37,19 @@ public class OfflineTimerAd : MonoBehaviour {
 	void Start () {
 		GameManager.main.OnUIEvent += new GameManager.HandleUIEvent(handleTapEvent);
 	}
+
+	void OnDestroy () {
+		GameManager.main.OnUIEvent -= new GameManager.HandleUIEvent(handleTapEvent);
+	}
 	
 	void Update () {
 		
 		// This gets evaluated initially
 		if (last_ad == -1 || Time.time - last_ad >= AdvertiseTime) {
-			last_ad = Time.time;
 			
-			// Increment index
-			current_ad_index = (current_ad_index + 1);
+			// Increment index, but show the first ad first
+			if (last_ad != -1) current_ad_index = (current_ad_index + 1);
+			last_ad = Time.time;
 			if (current_ad_index >= FrontSprite.FrameRects.Length) {
 				current_ad_index = 0;
 			}

@@ -63,6 +63,8 @@ public class GameManager : MonoBehaviour
 			DontDestroyOnLoad (this);
 		} else {
 			Debug.LogError ("Multiply refrences for singleton class GameManager not allowed!");
+			Destroy (this);
+			return;
 		}
 		
 		//check run count
@@ -77,6 +79,9 @@ public class GameManager : MonoBehaviour
 		//deactive
 		if (state) {
 			
+			//a pause already in force is left as it is
+			if (_paused) return;
+
 			//set pause flag
 			_waspaused = true;
 			
@@ -167,7 +172,7 @@ public class GameManager : MonoBehaviour
 	public void SearchAppSore(string search)
 	{
 		// *Search AppSore */
-		Application.OpenURL("itms-apps://ax.search.itunes.apple.com/WebObjects/MZSearch.woa/wa/search?media=software&term="+search);
+		Application.OpenURL("itms-apps://ax.search.itunes.apple.com/WebObjects/MZSearch.woa/wa/search?media=software&term="+WWW.EscapeURL(search));
 	}
 
 	public void OpeniTunesAppPage() {

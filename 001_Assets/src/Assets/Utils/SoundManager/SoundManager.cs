@@ -219,6 +219,6 @@ public class SoundManager : MonoBehaviour
 
 	  void _updateMasterVolume ()
 	  {
-		    AudioListener.volume = _master;
+		    AudioListener.volume = _mute ? 0 : _master;
 	  }
 }

@@ -109,7 +109,7 @@ public class FingerManager : MonoBehaviour
 	  public void TurnOffExcept (int l)
 	  {
     
-		    Culling = l;
+		    Culling = 1 << (l & 31);
 	  }
 
 
