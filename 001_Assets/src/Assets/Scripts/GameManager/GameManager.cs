@@ -63,7 +63,7 @@ public class GameManager : MonoBehaviour
 			DontDestroyOnLoad (this);
 		} else {
 			Debug.LogError ("Multiply refrences for singleton class GameManager not allowed!");
-			Destroy (this);
+			Destroy (gameObject);
 			return;
 		}
 		
