@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that the engine-side library (001_Assets) rests on
+/// The rules that the engine-side library rests on
 /// </summary>
 public class LibraryTests
 {

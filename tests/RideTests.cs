@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that the game's ride and menu (002_Scripts) rest on
+/// The rules that the game's ride and menu rest on
 /// </summary>
 public class RideTests
 {
