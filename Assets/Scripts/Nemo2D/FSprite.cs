@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class FClassDef
+public class GizmoFSprite
 {
 	int CurrentFrame = 0;
 	bool AutoResize = false;
@@ -87,15 +87,15 @@ public class FSprite : NSprite
 		if(!Application.isPlaying)
 		{
 			base.OnDrawGizmos();
-			if(_def == null)
+			if(_gizmofsprite == null)
 			{
-				_def = new FClassDef();
-				_def.makeSame(this);
+				_gizmofsprite = new GizmoFSprite();
+				_gizmofsprite.makeSame(this);
 			}			
-			else if(!_def.isSame(this))
+			else if(!_gizmofsprite.isSame(this))
 			{
 				SetFrame(_CurrentFrame);
-				_def.makeSame(this);
+				_gizmofsprite.makeSame(this);
 			}
 		}		
 	} //*********************
@@ -107,5 +107,5 @@ public class FSprite : NSprite
 	} //************
 
     //**************
-    FClassDef _def;
+    GizmoFSprite _gizmofsprite;
 }
