@@ -159,7 +159,7 @@ public class FingerRider : MonoBehaviour
 	
 	int getIntSpeed(float s)
 	{
-		return (int)(((int)(s * 25))/100);
+		return (int)(s * 25) / 100;
 	}
 	
 	void updateScore()
@@ -324,7 +324,7 @@ public class FingerRider : MonoBehaviour
 				{
 					onlinefinger_visible = true;
 					OnlineFingerBody.SetAlpha(1);
-					OnlineFingerBody.gameObject.gameObject.active = true;
+					OnlineFingerBody.gameObject.active = true;
 				}
 				
 				if (music_pitch > 0.5f)

@@ -136,7 +136,7 @@ public class Animator : MonoBehaviour {
 		//**************** ROTATION ANIM
 		if(Rotate.playing)
 		{
-			Rotate.flow += Time.deltaTime * (1.0f/Rotate.Duration) * ((float)Rotate.playDir);
+			Rotate.flow += Time.deltaTime * (1.0f/Rotate.Duration) * (Rotate.playDir);
 
 			if(Rotate.flow >= 1.0f || (Rotate.flow <= 0.0f && Rotate.playDir == -1))
 			{ //перешли границы, конец
@@ -159,7 +159,7 @@ public class Animator : MonoBehaviour {
 		//*************** POSITION AAAAAAAAAAANIM
 		if(Move.playing)
 		{
-			Move.flow += Time.deltaTime * (1.0f/Move.Duration) * ((float)Move.playDir);
+			Move.flow += Time.deltaTime * (1.0f/Move.Duration) * (Move.playDir);
 
 			if(Move.flow >= 1.0f || (Move.flow <= 0.0f && Move.playDir == -1))
 			{ //перешли границы, конец
@@ -180,7 +180,7 @@ public class Animator : MonoBehaviour {
 		//************* фіксим cкейл анімацію
 		if(Scale.playing)
 		{
-			Scale.flow += Time.deltaTime * (1.0f/Scale.Duration) * ((float)Scale.playDir);
+			Scale.flow += Time.deltaTime * (1.0f/Scale.Duration) * (Scale.playDir);
 
 			if(Scale.flow >= 1.0f || (Scale.flow <= 0.0f && Scale.playDir == -1))
 			{ //перешли границы, конец

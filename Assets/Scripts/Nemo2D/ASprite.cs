@@ -32,7 +32,7 @@ public class ASprite : AnimBase
 		switch(_frame.EndAction)
 		{
 		case AnimationEndAct.DefaultFrame: 			
-			SetFrame((int)_frame.DefaultFrame);
+			SetFrame(_frame.DefaultFrame);
 			break;
 
 		case AnimationEndAct.Destroy:			

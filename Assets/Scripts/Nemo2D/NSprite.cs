@@ -73,8 +73,8 @@ public class NSprite : NSpriteBase {
 	{		
 		if(StaticTexture != null)
 			Size = new Vector2(
-				(float)StaticTexture.width , 
-				(float)StaticTexture.height);
+				StaticTexture.width , 
+				StaticTexture.height);
 	} //************
 
 	[ContextMenu("Add Sprtie Animator")]

@@ -76,8 +76,7 @@ public class TopRiders : MonoBehaviour {
 		TopSpeedTxt.text = FingerRiderMenu.main.TopSpeed.ToString() + " km/h";
 		AverageSpeedTxt.text = FingerRiderMenu.main.AvSpeed.ToString() + " km/h";
 		CoinCountTxt.text = FingerRiderMenu.main.CoinCount.ToString();
-		string title = RankTitle;
-		RankTxt.text = RankShadowTxt.text = title;
+		RankTxt.text = RankShadowTxt.text = RankTitle;
 	}
 
 	public string RankTitle

@@ -207,14 +207,14 @@ public class SoundManager : MonoBehaviour
 	  {
 		
 		    for (int i=0; i<musics.Length; i++)
-				    musics [i].volume = _music * 1;
+				    musics [i].volume = _music;
 	  }
 
 	  void _updateSFXVolume ()
 	  {
 		
 		    for (int i=0; i<sfxsource.Length; i++)
-				    sfxsource [i].volume = _sfx * 1f;
+				    sfxsource [i].volume = _sfx;
 	  }
 
 	  void _updateMasterVolume ()

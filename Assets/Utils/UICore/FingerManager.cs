@@ -82,11 +82,7 @@ public class FingerManager : MonoBehaviour
 	  public bool isLayerOn (int l)
 	  {
     
-		    int v = 1 << l;
-		    int L = (int)Culling;
-
-        
-		    return (L & v) != 0;
+		    return (Culling & (1 << l)) != 0;
 	  }
   
 	  public void TurnLayerOff (int l)
