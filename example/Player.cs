@@ -155,7 +155,7 @@ public class Player
 		output.WriteLine("top riders: best {0}, top speed {1}, average speed {2}, coins {3}, rank {4}",
 			top.BestScoreTxt.text, top.TopSpeedTxt.text, top.AverageSpeedTxt.text, top.CoinCountTxt.text, top.RankTxt.text);
 		output.WriteLine("tutorial: {0} | {1}", Scene.Menu.TutTitle.text, Scene.Menu.TutMsg.text);
-		output.WriteLine("music: ambient {0}, ride {1}", Scene.Sound.isPlayingMusic(0) ? "playing" : "stopped", Scene.Sound.isPlayingMusic(1) ? "playing" : "stopped");
+		output.WriteLine("music: ambient {0}, ride {1}", Scene.Sound.isPlayingMusic(SoundChannels.AMBIENT) ? "playing" : "stopped", Scene.Sound.isPlayingMusic(1) ? "playing" : "stopped");
 		output.WriteLine("records: score {0}, top speed {1}, average speed {2}, coins {3}, runs {4}",
 			Scene.Menu.Score, Scene.Menu.TopSpeed, Scene.Menu.AvSpeed, Scene.Menu.CoinCount, Scene.Manager.getAppRunCount());
 	}
